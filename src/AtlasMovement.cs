@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityStandardAssets.Cameras;
  using UnityStandardAssets.CrossPlatformInput;
 
 public class AtlasMovement : MonoBehaviour {

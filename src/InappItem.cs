@@ -42,6 +42,15 @@ public class InappItem : MonoBehaviour
         purchaseBehaviour=InventoryMono.Instance.Inventory.InventoryGroups[InventoryItemsGroupIndex].InventoryItems[InventoryItemIndex].purchaseBehaviour;
         itemProductType=InventoryMono.Instance.Inventory.InventoryGroups[InventoryItemsGroupIndex].InventoryItems[InventoryItemIndex].itemProductType;
         LevelNumberForRewardedUnlock=InventoryMono.Instance.Inventory.InventoryGroups[InventoryItemsGroupIndex].InventoryItems[InventoryItemIndex].LevelNumberForRewardedUnlock;
+        // A unit queued in the start scene is handed to its weapon once a later scene starts.
+        if (SceneManager.GetActiveScene().buildIndex!=0)
+        {
+            while (InventoryMono.Instance.Inventory.InventoryGroups[InventoryItemsGroupIndex].InventoryItems[InventoryItemIndex].AddImidiatly>0)
+            {
+                InventoryMono.Instance.Inventory.InventoryGroups[InventoryItemsGroupIndex].InventoryItems[InventoryItemIndex].AddImidiatly--;
+                AddUnitToWeapon();
+            }
+        }
     }
 
     // Update is called once per frame
@@ -95,35 +104,7 @@ public class InappItem : MonoBehaviour
                				    // into the matching weapon's ammo.
                				    if (SceneManager.GetActiveScene().buildIndex!=0)//indexes after startScene
                				    {
-               				    if(InventryNameOfProduct.Equals("inapptraps")){
-                                // The weapon slot is fixed per product, e.g. traps go to
-                                // weaponOrder[3]. Reordering the weapons breaks this mapping.
-                                WeaponBehavior _intrap=FindObjectOfType<PlayerWeapons>().weaponOrder[3].GetComponent<WeaponBehavior>();
-                                _intrap.ammo++;
-                                // The ammo display shows reserve plus loaded, e.g. 4 ammo + 2 left
-                                // gives "6".
-                                _intrap.currentAmmo.text = (_intrap.ammo + _intrap.bulletsLeft).ToString();
-                                }
-               				    if(InventryNameOfProduct.Equals("inappmeats")){
-                                WeaponBehavior _inmeat=FindObjectOfType<PlayerWeapons>().weaponOrder[5].GetComponent<WeaponBehavior>();
-                                _inmeat.ammo++;
-                                _inmeat.currentAmmo.text = (_inmeat.ammo + _inmeat.bulletsLeft).ToString();
-                                }
-               				    if(InventryNameOfProduct.Equals("inappflarerounds")){
-                                WeaponBehavior _inflareround=FindObjectOfType<PlayerWeapons>().weaponOrder[2].GetComponent<WeaponBehavior>();
-                                _inflareround.ammo++;
-                                _inflareround.currentAmmo.text = (_inflareround.ammo + _inflareround.bulletsLeft).ToString();
-                                }
-               				    if(InventryNameOfProduct.Equals("inappcameras")){
-                                WeaponBehavior _incamera=FindObjectOfType<PlayerWeapons>().weaponOrder[4].GetComponent<WeaponBehavior>();
-                                _incamera.ammo++;
-                                _incamera.currentAmmo.text = (_incamera.ammo + _incamera.bulletsLeft).ToString();
-                                }
-               				    if(InventryNameOfProduct.Equals("bulletsunrecoverable")){
-                                WeaponBehavior _inunrecoverablebullets=FindObjectOfType<PlayerWeapons>().weaponOrder[6].GetComponent<WeaponBehavior>();
-                                _inunrecoverablebullets.ammo++;
-                                _inunrecoverablebullets.currentAmmo.text = (_inunrecoverablebullets.ammo + _inunrecoverablebullets.bulletsLeft).ToString();
-                                }
+               				    AddUnitToWeapon();
                				    }else{//Startscene indexes
                				    	
                				    	 // In the start scene there is no player yet, so the unit is
@@ -184,6 +165,42 @@ public class InappItem : MonoBehaviour
                 }
                 break;
             }
+        }
+    }
+
+    /// <summary>
+    /// Gives one unit of this product to its weapon's ammo. Needs the player's weapons in the scene.
+    /// </summary>
+    void AddUnitToWeapon()
+    {
+        if(InventryNameOfProduct.Equals("inapptraps")){
+            // The weapon slot is fixed per product, e.g. traps go to
+            // weaponOrder[3]. Reordering the weapons breaks this mapping.
+            WeaponBehavior _intrap=FindObjectOfType<PlayerWeapons>().weaponOrder[3].GetComponent<WeaponBehavior>();
+            _intrap.ammo++;
+            // The ammo display shows reserve plus loaded, e.g. 4 ammo + 2 left
+            // gives "6".
+            _intrap.currentAmmo.text = (_intrap.ammo + _intrap.bulletsLeft).ToString();
+        }
+        if(InventryNameOfProduct.Equals("inappmeats")){
+            WeaponBehavior _inmeat=FindObjectOfType<PlayerWeapons>().weaponOrder[5].GetComponent<WeaponBehavior>();
+            _inmeat.ammo++;
+            _inmeat.currentAmmo.text = (_inmeat.ammo + _inmeat.bulletsLeft).ToString();
+        }
+        if(InventryNameOfProduct.Equals("inappflarerounds")){
+            WeaponBehavior _inflareround=FindObjectOfType<PlayerWeapons>().weaponOrder[2].GetComponent<WeaponBehavior>();
+            _inflareround.ammo++;
+            _inflareround.currentAmmo.text = (_inflareround.ammo + _inflareround.bulletsLeft).ToString();
+        }
+        if(InventryNameOfProduct.Equals("inappcameras")){
+            WeaponBehavior _incamera=FindObjectOfType<PlayerWeapons>().weaponOrder[4].GetComponent<WeaponBehavior>();
+            _incamera.ammo++;
+            _incamera.currentAmmo.text = (_incamera.ammo + _incamera.bulletsLeft).ToString();
+        }
+        if(InventryNameOfProduct.Equals("bulletsunrecoverable")){
+            WeaponBehavior _inunrecoverablebullets=FindObjectOfType<PlayerWeapons>().weaponOrder[6].GetComponent<WeaponBehavior>();
+            _inunrecoverablebullets.ammo++;
+            _inunrecoverablebullets.currentAmmo.text = (_inunrecoverablebullets.ammo + _inunrecoverablebullets.bulletsLeft).ToString();
         }
     }
 }

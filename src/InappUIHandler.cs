@@ -32,6 +32,17 @@ public class InappUIHandler : MonoBehaviour
     }
 
     public void RestorePurchaseRequest(){
+        foreach (string product in Store.OwnedProducts())
+        {
+            foreach (InappItem _item in FindObjectsOfType<InappItem>())
+            {
+                if (_item.InventryNameOfProduct == product)
+                {
+                    ChangePurchaseStatus(_item);
+                    break;
+                }
+            }
+        }
     }
 
 

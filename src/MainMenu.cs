@@ -69,6 +69,6 @@ public class MainMenu : MonoBehaviour {
 
     public void Leaderboard()
     {
-
+        Social.ShowLeaderboardUI();
     }
 }

@@ -1,4 +1,3 @@
-using UnityEngine.Audio;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

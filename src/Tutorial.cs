@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using ControlFreak2;
-using ControlFreak2.Demos;
 using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 

@@ -75,6 +75,9 @@ public class UIManager : MonoBehaviour
     #region JustWatchedVideo
     public void RecoverHealth()
     {
+        RewardedVideoSetup1.SetActive(true);
+        RewardedVideoSetup2.SetActive(true);
+        FindObjectOfType<FPSPlayer>().crosshairEnabled = false;
     }
     public void RewardedWatchLater()
     {
@@ -87,10 +90,17 @@ public class UIManager : MonoBehaviour
     #region RewardedVideo
     public void RewardedWatchNow()
     {
+        RewardedVideoSetup1.SetActive(false);
+        RewardedVideoSetup2.SetActive(false);
+        FindObjectOfType<FPSPlayer>().crosshairEnabled = true;
+        adManager ads = GameObject.FindWithTag("adManager").GetComponent<adManager>();
+        ads.OnAdClosed += Interstitial_OnAdClosed;
+        ads.ShowInterstitial();
     }
 
     private void Interstitial_OnAdClosed(object sender, System.EventArgs e)
     {
+        ((adManager)sender).OnAdClosed -= Interstitial_OnAdClosed;
         FindObjectOfType<HealthPickup>().PickUpItem();
         FindObjectOfType<FPSPlayer>().adtryCount++;
     }

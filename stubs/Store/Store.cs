@@ -1,0 +1,23 @@
+// Stand-in for the billing service: the products the player owns, none unless a test marks one bought.
+using System.Collections.Generic;
+
+public static class Store
+{
+    static List<string> owned = new List<string>();
+
+    public static List<string> OwnedProducts()
+    {
+        return new List<string>(owned);
+    }
+
+    public static void MarkBought(string productName)
+    {
+        if (!owned.Contains(productName))
+            owned.Add(productName);
+    }
+
+    public static void Reset()
+    {
+        owned.Clear();
+    }
+}

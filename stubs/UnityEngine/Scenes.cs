@@ -1,0 +1,35 @@
+// Stand-in for the Unity engine's scene loading, over the scenes the host registers by build index.
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public int buildIndex;
+    }
+
+    public static class SceneManager
+    {
+        public static int sceneCountInBuildSettings { get { return Host.sceneCount; } }
+        public static Scene GetActiveScene() { return new Scene { buildIndex = Host.activeScene }; }
+        /// The scene loads at the end of the frame.
+        public static void LoadScene(int sceneBuildIndex) { Host.pendingScene = sceneBuildIndex; }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
+        {
+            var op = new AsyncOperation { scene = sceneBuildIndex };
+            Host.loads.Add(op);
+            return op;
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    /// Progress climbs over frames and stops at 0.9 until allowSceneActivation; then the scene loads and it is done.
+    public class AsyncOperation : YieldInstruction
+    {
+        internal int scene;
+        public float progress;
+        public bool isDone;
+        public bool allowSceneActivation = true;
+        internal override bool Ready(Coroutine c) { return isDone; }
+    }
+}
