@@ -1,12 +1,8 @@
 // Stand-in for the first-person controller package: the full-screen fade at level start and at death.
-using System.Collections;
 using UnityEngine;
 
-public class LevelLoadFade : MonoBehaviour
+public class LevelLoadFade : ScreenFade
 {
-    // The full-screen colour shown now.
-    public Color color;
-
     // A fade-in takes the alpha from the colour's down to 0, then removes itself; a fade-out takes
     // it from 0 up to the colour's and stays.
     public void FadeAndLoadLevel(Color fadeColor, float seconds, bool fadeIn)
@@ -16,20 +12,5 @@ public class LevelLoadFade : MonoBehaviour
             StartCoroutine(Fade(fadeColor.a, 0, seconds, true));
         else
             StartCoroutine(Fade(0, fadeColor.a, seconds, false));
-    }
-
-    IEnumerator Fade(float from, float to, float seconds, bool destroyWhenDone)
-    {
-        float elapsed = 0;
-        color.a = from;
-        while (elapsed < seconds)
-        {
-            yield return null;
-            elapsed += Time.deltaTime;
-            color.a = from + (to - from) * Mathf.Clamp01(elapsed / seconds);
-        }
-        color.a = to;
-        if (destroyWhenDone)
-            Destroy(gameObject);
     }
 }
