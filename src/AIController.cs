@@ -53,8 +53,9 @@ public class AIController : AIAnimator
             {
                 currentState = AIStates.Attack;
                 agent.isStopped = true;
-                // AIAnimator consumes attacked once per swing.
-                if (!isAttacking)
+                // AIAnimator consumes attacked once per swing; the next swing waits until the
+                // last clip has left the layer, or its tail would hurt again.
+                if (!isAttacking && !FullBodyLayerInfo.IsName("Attack" + Attack_Id))
                     attacked = true;
             }
         }
