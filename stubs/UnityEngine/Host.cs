@@ -247,6 +247,32 @@ namespace UnityEngine
             return go;
         }
 
+        /// As the engine's serializer does for a new component: null serialized strings, lists, arrays and
+        /// serializable classes become empty ones.
+        internal static void InitFields(object o, int depth = 0)
+        {
+            for (Type t = o.GetType(); depth < 7 && t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type ft = f.FieldType;
+                    if (f.GetValue(o) != null || f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                        continue;
+                    if (ft == typeof(string))
+                        f.SetValue(o, "");
+                    else if (ft.IsArray)
+                        f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                        f.SetValue(o, Activator.CreateInstance(ft));
+                    else if (ft.Assembly == typeof(Host).Assembly && ft.IsSerializable && ft.IsClass && !typeof(Delegate).IsAssignableFrom(ft)
+                        && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        object v = Activator.CreateInstance(ft);
+                        InitFields(v, depth + 1);
+                        f.SetValue(o, v);
+                    }
+                }
+        }
+
         static readonly object Skip = new object();
         /// Copies the serialized fields (public or [SerializeField]), with references into the copied tree pointing at the copies.
         static void CopyFields(object from, object to, Dictionary<Object, Object> map)

@@ -134,6 +134,7 @@ namespace UnityEngine
                     if (need != null && GetComponent(need) == null)
                         AddComponent(need);
             var c = (Component)Activator.CreateInstance(type, true);
+            Host.InitFields(c);
             Attach(c);
             if (c is MonoBehaviour && InScene && activeInHierarchy)
                 ((MonoBehaviour)c).Wake();
