@@ -355,6 +355,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray())
                 if (go.InScene && go.transform.parent == null && !go.keep)
                     DestroyNow(go);
+            NavMesh.Clear();
             activeScene = buildIndex;
             scenes[buildIndex]();
         }
