@@ -8,14 +8,11 @@ namespace UnityEngine.AI
     public struct NavMeshHit
     {
         public Vector3 position;
-        public float distance;
-        public bool hit;
     }
 
     public struct NavMeshTriangulation
     {
         public Vector3[] vertices;
-        public int[] indices;
     }
 
     public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
@@ -67,7 +64,7 @@ namespace UnityEngine.AI
 
         public static NavMeshTriangulation CalculateTriangulation()
         {
-            return new NavMeshTriangulation { vertices = vertices.ToArray(), indices = indices.ToArray() };
+            return new NavMeshTriangulation { vertices = vertices.ToArray() };
         }
 
         /// The nearest point on the mesh within maxDistance; the mesh is all area 0, so the mask must hold 1.
@@ -77,8 +74,6 @@ namespace UnityEngine.AI
             hit = new NavMeshHit();
             if ((areaMask & 1) == 0 || !Nearest(sourcePosition, maxDistance, out hit.position, out triangle))
                 return false;
-            hit.distance = Vector3.Distance(sourcePosition, hit.position);
-            hit.hit = true;
             return true;
         }
         internal static bool Nearest(Vector3 p, float maxDistance, out Vector3 best, out int triangle)

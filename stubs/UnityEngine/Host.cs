@@ -334,7 +334,6 @@ namespace UnityEngine
         }
         public static void Release(KeyCode key) { Input.held.Remove(key); }
         public static void PressMouse(int button) { Press(KeyCode.Mouse0 + button); }
-        public static void ReleaseMouse(int button) { Release(KeyCode.Mouse0 + button); }
 
         /// The application goes to the background (true) or comes back (false).
         public static void PauseApplication(bool pause)

@@ -23,15 +23,11 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1;
-        public bool isKinematic;
         Vector3 force;
         public void AddForce(Vector3 f) { force += f; }
         internal void Move(float dt)
         {
-            if (isKinematic)
-                return;
-            velocity += force / mass * dt;
+            velocity += force * dt;
             force = Vector3.zero;
             transform.position += velocity * dt;
         }
@@ -71,7 +67,6 @@ namespace UnityEngine
             else
                 ignored.Remove(Key(layer1, layer2));
         }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored.Contains(Key(layer1, layer2)); }
 
         static List<Collider> Active()
         {

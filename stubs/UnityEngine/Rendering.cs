@@ -105,10 +105,7 @@ namespace UnityEngine
     }
 
     public class Texture : Object { }
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { }
-    }
+    public class Texture2D : Texture { }
     public class Sprite : Object { }
 
     public static class RenderSettings
@@ -124,7 +121,6 @@ namespace UnityEngine
     }
     public class GUIText : GUIElement
     {
-        public string text;
         Material mat;
         public Material material { get { return mat ?? (mat = new Material { name = "Font Material" }); } set { mat = value; } }
     }
