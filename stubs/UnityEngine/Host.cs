@@ -255,7 +255,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     Type ft = f.FieldType;
-                    if (f.GetValue(o) != null || f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (!Serialized(f) || f.GetValue(o) != null)
                         continue;
                     if (ft == typeof(string))
                         f.SetValue(o, "");
@@ -273,6 +273,12 @@ namespace UnityEngine
                 }
         }
 
+        /// The engine serializes public and [SerializeField] fields that are not readonly or [NonSerialized].
+        static bool Serialized(FieldInfo f)
+        {
+            return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
+        }
+
         static readonly object Skip = new object();
         /// Copies the serialized fields (public or [SerializeField]), with references into the copied tree pointing at the copies.
         static void CopyFields(object from, object to, Dictionary<Object, Object> map)
@@ -280,7 +286,7 @@ namespace UnityEngine
             for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (!Serialized(f))
                         continue;
                     object v = CloneValue(f.GetValue(from), map);
                     if (v != Skip)
