@@ -23,7 +23,7 @@ public static class Example
 
     public static void Main()
     {
-        Host.DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "bigfoot-hunt");
+        Host.DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "bigfoot-hunt");
         Host.AddScene(0, () => Build(StartScene));
         Host.AddScene(1, () => Build(Forest));
         Host.LoadScene(0);
@@ -193,6 +193,17 @@ public static class Example
             InventoryGroups = new List<InventoryItemsGroup> { new InventoryItemsGroup { InventoryItems = items } }
         };
 
+        Shop(canvas);
+
+        LevelLoader loader = Obj("LevelLoader").AddComponent<LevelLoader>();
+        loader.LoadingPanel = Panel(Obj("Loading", canvas, true)).AddComponent<Image>();
+        Obj("Progress", loader.LoadingPanel.gameObject, true).AddComponent<Image>();
+        Obj("Play", canvas, true).AddComponent<Button>().onClick.AddListener(() => loader.LoadLevelAsync(1));
+    }
+
+    /// The shop both scenes hold: the InappUIHandler panel with the traps entry.
+    static void Shop(GameObject canvas)
+    {
         InappUIHandler shop = Obj("InappUIHandler").AddComponent<InappUIHandler>();
         shop.Panel = Panel(Obj("Shop", canvas, true));
         shop.DescriptionTexts = new List<Text> { Label(shop.Panel, "Description", "") };
@@ -205,11 +216,6 @@ public static class Example
         Label(traps.InappBuyButton.gameObject, "Price", "$0.99");
         traps.UseButton = Handler(traps.gameObject, "UseTraps");
         Label(traps.UseButton.gameObject, "Uses", "");
-
-        LevelLoader loader = Obj("LevelLoader").AddComponent<LevelLoader>();
-        loader.LoadingPanel = Panel(Obj("Loading", canvas, true)).AddComponent<Image>();
-        Obj("Progress", loader.LoadingPanel.gameObject, true).AddComponent<Image>();
-        Obj("Play", canvas, true).AddComponent<Button>().onClick.AddListener(() => loader.LoadLevelAsync(1));
     }
 
     static void Forest()
@@ -342,6 +348,15 @@ public static class Example
         open.TagsToDetect.Add("Bigfoot");
 
         Obj("PeriodicAdsNotifier").AddComponent<PeriodicAdsNotifier>().adManager = ads;
+        Shop(hud);
+
+        // Medkits for the rewarded video's two tries, off the line the tutorial's pickups stand on.
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject medkit = Obj("Medkit");
+            medkit.transform.position = new Vector3(-10, 0, 5 * i);
+            medkit.AddComponent<HealthPickup>();
+        }
     }
 
     /// A pickup for the given weapon, straight ahead of the player's eyes at the given distance.

@@ -42,15 +42,6 @@ public class InappItem : MonoBehaviour
         purchaseBehaviour=InventoryMono.Instance.Inventory.InventoryGroups[InventoryItemsGroupIndex].InventoryItems[InventoryItemIndex].purchaseBehaviour;
         itemProductType=InventoryMono.Instance.Inventory.InventoryGroups[InventoryItemsGroupIndex].InventoryItems[InventoryItemIndex].itemProductType;
         LevelNumberForRewardedUnlock=InventoryMono.Instance.Inventory.InventoryGroups[InventoryItemsGroupIndex].InventoryItems[InventoryItemIndex].LevelNumberForRewardedUnlock;
-        // A unit queued in the start scene is handed to its weapon once a later scene starts.
-        if (SceneManager.GetActiveScene().buildIndex!=0)
-        {
-            while (InventoryMono.Instance.Inventory.InventoryGroups[InventoryItemsGroupIndex].InventoryItems[InventoryItemIndex].AddImidiatly>0)
-            {
-                InventoryMono.Instance.Inventory.InventoryGroups[InventoryItemsGroupIndex].InventoryItems[InventoryItemIndex].AddImidiatly--;
-                AddUnitToWeapon();
-            }
-        }
     }
 
     // Update is called once per frame
@@ -104,7 +95,7 @@ public class InappItem : MonoBehaviour
                				    // into the matching weapon's ammo.
                				    if (SceneManager.GetActiveScene().buildIndex!=0)//indexes after startScene
                				    {
-               				    AddUnitToWeapon();
+               				    AddUnitToWeapon(InventryNameOfProduct);
                				    }else{//Startscene indexes
                				    	
                				    	 // In the start scene there is no player yet, so the unit is
@@ -131,6 +122,21 @@ public class InappItem : MonoBehaviour
         {
             if (UseButton)
             UseButton.gameObject.SetActive(false);
+            // The buy button, here or on the reconfirm panel, asks the store. Unpaid shows the
+            // failure text; bought is credited and closes the panel.
+            if (InappBuyButton && CrossPlatformInputManager.GetButtonDown(InappBuyButton.Name))
+            {
+                InappUIHandler _handler = FindObjectOfType<InappUIHandler>();
+                if (Store.Buy(InventryNameOfProduct))
+                {
+                    _handler.ChangePurchaseStatus(this);
+                    _handler.OnPurchaseByInGameRevenuesSucceed(this);
+                }
+                else
+                {
+                    _handler.OnPurchaseByIngameRevenuesFailed(this);
+                }
+            }
             switch (purchaseBehaviour)
             {
                 case PurchaseBehaviour.DirectlyPurchase:
@@ -141,9 +147,6 @@ public class InappItem : MonoBehaviour
                         {
                             InappBuyButton.gameObject.SetActive(true);
                             InappBuyButton.GetComponentInChildren<Text>().text = InAppPurchasingValue;
-                            // The return value is ignored, so pressing this button does nothing
-                            // here.
-                            CrossPlatformInputManager.GetButtonDown(InappBuyButton.Name);
                         }
                         break;
                         case PurchasingThrough.IngameRevenuesPurchasing:
@@ -169,9 +172,28 @@ public class InappItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Gives one unit of this product to its weapon's ammo. Needs the player's weapons in the scene.
+    /// As a later scene loads, every unit queued in the start scene goes to its weapon.
     /// </summary>
-    void AddUnitToWeapon()
+    public static void AddQueuedUnits(Scene scene, LoadSceneMode mode)
+    {
+        if (scene.buildIndex==0)
+            return;
+        foreach (InventoryItemsGroup _group in InventoryMono.Instance.Inventory.InventoryGroups)
+        {
+            foreach (InventoryItem _item in _group.InventoryItems)
+            {
+                for (; _item.AddImidiatly>0; _item.AddImidiatly--)
+                {
+                    AddUnitToWeapon(_item.Name);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Gives one unit of the product to its weapon's ammo. Needs the player's weapons in the scene.
+    /// </summary>
+    static void AddUnitToWeapon(string InventryNameOfProduct)
     {
         if(InventryNameOfProduct.Equals("inapptraps")){
             // The weapon slot is fixed per product, e.g. traps go to

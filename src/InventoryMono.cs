@@ -66,6 +66,7 @@ public class InventoryMono : MonoBehaviour
             Instance = this;
             DontDestroyOnLoad(this);
             load();
+            SceneManager.sceneLoaded += InappItem.AddQueuedUnits;
         }
         else if (Instance!=this)
         {

@@ -38,6 +38,8 @@ public class OnScreenWarningObj
     {
         page = gameObject.GetComponentInChildren<Text>();
         CurrentlyQuedwarnings = new Queue<OnScreenWarningObj>();
+        // A warning shown before the HUD was hidden goes with the queue.
+        UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.SetAxisNegative(GetComponent<ButtonActivator>().Name);
     }
     /// <summary>
     /// Adds a warning to the queue. One whose id matches the warning on screen is ignored; ids are

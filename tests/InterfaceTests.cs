@@ -59,6 +59,22 @@ public class InterfaceTests : Fixture
         Assert.Equal("second", slate.page.text);
     }
 
+    [Fact]
+    public void AWarningOnScreenWhenTheHudIsHiddenGoesWhenItIsShownAgain()
+    {
+        OnScreenWarning slate = Slate();
+        slate.WarnUser(new OnScreenWarningObj("Hunt", false, 10));
+        Frames(1);
+        slate.gameObject.SetActive(false);
+        slate.gameObject.SetActive(true);
+        Assert.Equal(-1, CrossPlatformInputManager.GetAxisRaw("warning"));
+        Frames(1);
+        slate.WarnUser(new OnScreenWarningObj("Eat", false, 10));
+        Frames(1);
+        Assert.Equal("Eat", slate.page.text);
+        Assert.Equal(1, CrossPlatformInputManager.GetAxisRaw("warning"));
+    }
+
     static List<InventoryItem> Items(params string[] names)
     {
         var items = new List<InventoryItem>();
@@ -182,7 +198,6 @@ public class InterfaceTests : Fixture
         Press("UseTraps");
         Assert.Equal(1, Item("inapptraps").AddImidiatly);
         Host.LoadScene(1);
-        Frames(1);
         Assert.Equal(0, Item("inapptraps").AddImidiatly);
         Assert.Equal(1, Slot(3).ammo);
         Press("UseTraps");
@@ -195,10 +210,11 @@ public class InterfaceTests : Fixture
     {
         string[] products = { "inappflarerounds", "inapptraps", "inappcameras", "inappmeats", "bulletsunrecoverable" };
         Inventory(products);
-        Weapons();
-        InappItem[] entries = products.Select(p => Entry(p, null)).ToArray();
+        InappItem[] entries = null;
+        Host.AddScene(1, () => { Weapons(); entries = products.Select(p => Entry(p, null)).ToArray(); });
         for (int i = 0; i < 5; i++)
             Item(products[i]).AddImidiatly = i + 1;
+        Host.LoadScene(1);
         ButtonHandler use = entries[0].UseButton = Btn("UseFlares");
         Item("inappcameras").AfterPurchasingbehaviour = AfterPurchasedUIBehaviour.RemoveInapp;
         Item("inappcameras").AvailableQuantity = 1;
@@ -243,35 +259,41 @@ public class InterfaceTests : Fixture
     }
 
     [Fact]
-    public void ReconfirmWritesTheDescriptionAndAFailureReadsBackAfterASecondUnlessClosed()
+    public void ReconfirmWritesTheDescriptionAnUnpaidBuyReadsBackAfterASecondUnlessClosedAndAPaidOneCredits()
     {
         Inventory();
         Item("inapptraps").purchaseBehaviour = PurchaseBehaviour.ReconfirmBeforePurchase;
-        Item("inapptraps").purchasingThrough = PurchasingThrough.IngameRevenuesPurchasing;
+        Item("inapptraps").PurchaseableQuantity = 5;
         InappItem entry = Make<InappItem>("Traps", i =>
         {
             i.InventryNameOfProduct = "inapptraps";
             i.IntractionToPurchaseButton = Btn("AskTraps");
-            i.IngameRevenuesBuyButton = Btn("BuyTraps");
-            i.IngameRevenuesBuyButton.gameObject.SetActive(false);
+            i.InappBuyButton = Btn("BuyTraps");
+            i.InappBuyButton.gameObject.SetActive(false);
             i.StringsToDisplayForPurchasing = new List<string> { "Traps", "newLine", "x5" };
-            i.StringsToDisplayForPurchasFailed = new List<string> { "No coins" };
+            i.StringsToDisplayForPurchasFailed = new List<string> { "Purchase failed" };
         });
         InappUIHandler shop = Shop();
         Text text = shop.DescriptionTexts[0];
         Press("AskTraps");
-        Assert.True(shop.Panel.activeSelf && entry.IngameRevenuesBuyButton.gameObject.activeSelf);
+        Assert.True(shop.Panel.activeSelf && entry.InappBuyButton.gameObject.activeSelf);
         Assert.Equal("Traps \n x5", text.text);
-        shop.OnPurchaseByIngameRevenuesFailed(entry);
+        Press("BuyTraps");
         Frames(45);
-        Assert.Equal("No coins", text.text);
+        Assert.Equal("Purchase failed", text.text);
+        Assert.Equal(0, Item("inapptraps").AvailableQuantity);
         Frames(10);
         Assert.Equal("Traps \n x5", text.text);
-        shop.OnPurchaseByIngameRevenuesFailed(entry);
-        shop.OnPanelCloseButton();
+        Press("BuyTraps");
+        Press("CloseInappPanel");
         Frames(60);
-        Assert.Equal("No coins", text.text);
+        Assert.Equal("Purchase failed", text.text);
         Assert.False(text.gameObject.activeSelf);
+        Store.MarkBought("inapptraps");
+        Press("AskTraps");
+        Press("BuyTraps");
+        Assert.Equal(5, Item("inapptraps").AvailableQuantity);
+        Assert.False(shop.Panel.activeSelf);
     }
 
     static SoundManager Sounds(bool background)

@@ -10,6 +10,12 @@ public static class Store
         return new List<string>(owned);
     }
 
+    /// A buy is paid only for a product a test marked bought; a player always gets unpaid.
+    public static bool Buy(string productName)
+    {
+        return owned.Contains(productName);
+    }
+
     public static void MarkBought(string productName)
     {
         if (!owned.Contains(productName))

@@ -9,6 +9,8 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
 using UnityEngine.AI;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using UnityStandardAssets.CrossPlatformInput;
 
 namespace UnityEngine
@@ -24,6 +26,7 @@ namespace UnityEngine
         internal static List<AsyncOperation> loads = new List<AsyncOperation>();
         static Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         internal static int activeScene = -1, pendingScene = -1;
+        internal static UnityAction<Scene, LoadSceneMode> sceneLoaded;
         static double fixedAccumulator;
 
         /// What the game asked of the device: to quit, to open an address, to show the leaderboard.
@@ -363,6 +366,8 @@ namespace UnityEngine
             NavMesh.Clear();
             activeScene = buildIndex;
             scenes[buildIndex]();
+            if (sceneLoaded != null)
+                sceneLoaded(SceneManager.GetActiveScene(), LoadSceneMode.Single);
         }
 
         public static void SetScreen(int width, int height, float dpi)
@@ -391,6 +396,7 @@ namespace UnityEngine
             loads.Clear();
             scenes.Clear();
             activeScene = pendingScene = -1;
+            sceneLoaded = null;
             fixedAccumulator = 0;
             Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0;
             Time.frameCount = 0;

@@ -1,6 +1,10 @@
 // Stand-in for the Unity engine's scene loading, over the scenes the host registers by build index.
+using UnityEngine.Events;
+
 namespace UnityEngine.SceneManagement
 {
+    public enum LoadSceneMode { Single, Additive }
+
     public struct Scene
     {
         public int buildIndex;
@@ -9,6 +13,8 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static int sceneCountInBuildSettings { get { return Host.sceneCount; } }
+        /// Raised once a scene is built and its objects are awake, before their Start.
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded { add { Host.sceneLoaded += value; } remove { Host.sceneLoaded -= value; } }
         public static Scene GetActiveScene() { return new Scene { buildIndex = Host.activeScene }; }
         /// The scene loads at the end of the frame.
         public static void LoadScene(int sceneBuildIndex) { Host.pendingScene = sceneBuildIndex; }
