@@ -127,6 +127,7 @@ public class InappItem : MonoBehaviour
             if (InappBuyButton && CrossPlatformInputManager.GetButtonDown(InappBuyButton.Name))
             {
                 InappUIHandler _handler = FindObjectOfType<InappUIHandler>();
+                _handler.CurrentInappItem = this;
                 if (Store.Buy(InventryNameOfProduct))
                 {
                     _handler.ChangePurchaseStatus(this);

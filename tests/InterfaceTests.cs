@@ -296,6 +296,24 @@ public class InterfaceTests : Fixture
         Assert.False(shop.Panel.activeSelf);
     }
 
+    [Fact]
+    public void ADirectEntrysFailedBuyReadsBackItsOwnDescriptionASecondLater()
+    {
+        Inventory();
+        Make<InappItem>("Traps", i =>
+        {
+            i.InventryNameOfProduct = "inapptraps";
+            i.InappBuyButton = Btn("BuyTraps");
+            i.StringsToDisplayForPurchasing = new List<string> { "x5" };
+            i.StringsToDisplayForPurchasFailed = new List<string> { "Purchase failed" };
+        });
+        Text text = Shop().DescriptionTexts[0];
+        Press("BuyTraps");
+        Assert.Equal("Purchase failed", text.text);
+        Frames(55);
+        Assert.Equal("x5", text.text);
+    }
+
     static SoundManager Sounds(bool background)
     {
         return Make<SoundManager>("Sounds", s =>
