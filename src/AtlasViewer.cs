@@ -41,7 +41,7 @@ public class AtlasViewer : MonoBehaviour
                 // The first camera in the list is always the one shown when the atlas opens.
                 ActiveAtlasCam = CurrentAtlasCams[0];
 
-                // Buttons are instantiated on every open; closing only deactivates them.
+                // Buttons are instantiated on every open; closing destroys them.
                 GameObject B1 = Instantiate(buttonCam, ParentContainer);
                 
                 // Each button name is the camera's object name plus its index, for example "Tower"
@@ -78,7 +78,7 @@ public class AtlasViewer : MonoBehaviour
 
             for (int i = 0; i < ParentContainer.childCount; i++)
             {
-                ParentContainer.GetChild(i).gameObject.SetActive(false);
+                Destroy(ParentContainer.GetChild(i).gameObject);
             }
 
         }

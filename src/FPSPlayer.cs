@@ -715,6 +715,7 @@ public class FPSPlayer : MonoBehaviour
                                             // if player cannot pickup the weapon. Use no pickup reticle
                                             pickupTex = noPickupReticle;
                                         }
+                                        UpdateReticle(false);
                                     }
                                 // check for health pickup object
                                 else if ((bool)hit.collider.gameObject.GetComponent<HealthPickup>())

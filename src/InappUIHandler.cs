@@ -52,8 +52,11 @@ public class InappUIHandler : MonoBehaviour
     /// </summary>
     public void OnPurchaseByIngameRevenuesFailed(InappItem _InappItem){
         writeText(_InappItem.StringsToDisplayForPurchasFailed,DescriptionTexts[0]);
-        // Only the latest routine is tracked. An earlier one started by a second failure keeps
-        // running.
+        // Only the latest routine is tracked, so an earlier one is stopped first.
+        if (resetTextRoutine != null)
+        {
+            StopCoroutine(resetTextRoutine);
+        }
         resetTextRoutine = StartCoroutine(ResetText());
     }
     public void OnPurchaseByInGameRevenuesSucceed(InappItem _inappItem){

@@ -51,6 +51,7 @@ public class MeshCombinerRuntime : MonoBehaviour {
             }
 
             //cycle through all meshfilters we want to include
+            int firstOfObject = meshDataList.Count;
             foreach (MeshFilter mf in objects[q].GetComponentsInChildren<MeshFilter>(true)) {
                 // Reading .material gives a per-renderer instance named with " (Instance)", so
                 // that suffix is stripped before comparing with the shared material's name.
@@ -68,10 +69,11 @@ public class MeshCombinerRuntime : MonoBehaviour {
                 }
             }
 
-            //get around the 65k vertices limit by splitting it into multiple meshes
-            if (verticesSoFar > vertexLimit)   {
+            //get around the 65k vertices limit by splitting it into multiple meshes; an object
+            //that passes the limit alone keeps its own batch
+            if (verticesSoFar > vertexLimit && firstOfObject > 0)   {
                 q--; //redo the run if we reached meshlimit
-                meshDataList.RemoveAt(meshDataList.Count - 1);
+                meshDataList.RemoveRange(firstOfObject, meshDataList.Count - firstOfObject);
                 CreateCombinedMesh(meshDataList, toCombineMaterial, combinedmeshesList);
                 meshDataList.Clear();
  

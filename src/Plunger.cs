@@ -45,11 +45,11 @@ public class Plunger : MonoBehaviour {
                     {
                         // Every material slot is replaced with the same material, and the number
                         // of slots stays the same.
-                        int materialsCount = mesh.materials.Length;
+                        int materialsCount = mesh.sharedMaterials.Length;
                         Material[] localMaterials = new Material[materialsCount];
                         for (int i = 0; i < materialsCount; i++)
                             localMaterials[i] = PlaceableMaterial;
-                        mesh.materials = localMaterials;
+                        mesh.sharedMaterials = localMaterials;
                     }
 
                     Debug.DrawRay(mainCamTransform.position, (mainCamTransform.position + mainCamTransform.forward * 5 - mainCamTransform.position).normalized * MaxlengthOfSetupTrap, Color.green);
@@ -78,11 +78,11 @@ public class Plunger : MonoBehaviour {
                 Debug.DrawRay(mainCamTransform.position, (mainCamTransform.position + mainCamTransform.forward * 5 - mainCamTransform.position).normalized * MaxlengthOfSetupTrap, Color.red);
                 foreach (MeshRenderer mesh in replaceableMeshComponents)
                 {
-                    int materialsCount = mesh.materials.Length;
+                    int materialsCount = mesh.sharedMaterials.Length;
                     Material[] localMaterials = new Material[materialsCount];
                     for (int i = 0; i < materialsCount; i++)
                         localMaterials[i] = NonPlaceableMaterial;
-                    mesh.materials = localMaterials;
+                    mesh.sharedMaterials = localMaterials;
                 }
             }
         }
@@ -92,11 +92,11 @@ public class Plunger : MonoBehaviour {
             Debug.DrawRay(mainCamTransform.position, (mainCamTransform.position + mainCamTransform.forward * 5 - mainCamTransform.position).normalized * MaxlengthOfSetupTrap, Color.red);
             foreach (MeshRenderer mesh in replaceableMeshComponents)
             {
-                int materialsCount = mesh.materials.Length;
+                int materialsCount = mesh.sharedMaterials.Length;
                 Material[] localMaterials = new Material[materialsCount];
                 for (int i = 0; i < materialsCount; i++)
                     localMaterials[i] = NonPlaceableMaterial;
-                mesh.materials = localMaterials;
+                mesh.sharedMaterials = localMaterials;
             }
         }
     }
@@ -122,12 +122,12 @@ public class Plunger : MonoBehaviour {
     }
     void Reload()
     {
-        // Example: bulletsToReload 3, ammo 5, bulletsLeft 0 gives ammo 2 and bulletsLeft 3. With
-        // ammo below 3, no reload happens.
+        // Example: bulletsToReload 3, ammo 5, bulletsLeft 0 gives ammo 2 and bulletsLeft 3, and
+        // bulletsLeft 2 gives ammo 4. With ammo below 3, no reload happens.
         if(GetComponent<WeaponBehavior>().bulletsLeft < GetComponent<WeaponBehavior>().bulletsToReload && (GetComponent<WeaponBehavior>().ammo - GetComponent<WeaponBehavior>().bulletsToReload >= 0))
         {
             print("Reloaded");
-            GetComponent<WeaponBehavior>().ammo -= GetComponent<WeaponBehavior>().bulletsToReload;
+            GetComponent<WeaponBehavior>().ammo -= GetComponent<WeaponBehavior>().bulletsToReload - GetComponent<WeaponBehavior>().bulletsLeft;
             GetComponent<WeaponBehavior>().bulletsLeft = GetComponent<WeaponBehavior>().bulletsToReload;
         }
     }

@@ -54,6 +54,7 @@ public class TutorialCreateForest : MonoBehaviour
             // combinedWoodList/combinedLeafList entries by index.
             allTrees[i].GetComponent<TreeData>().listPos = meshListCounter;
 
+            int firstOfTree = combineILeaf.Count;
             foreach (MeshFilter meshFilter in allTrees[i].GetComponentsInChildren<MeshFilter>(true))
             { //loop through all meshes in each tree, including LOD
                 // Reading .material creates a per-renderer instance whose name carries the "
@@ -91,16 +92,15 @@ public class TutorialCreateForest : MonoBehaviour
                 }
             }
 
-            // The check runs per tree, so a batch can go past the limit by up to one tree's meshes
-            // before it is cut.
-            if (verticesSoFar > vertexLimit) { //see if the combined mesh has reached our limit
+            // The check runs per tree. A tree that passes the limit on its own keeps its own batch
+            // instead of being retried.
+            if (verticesSoFar > vertexLimit && firstOfTree > 0) { //see if the combined mesh has reached our limit
 
-                // Re-processes this tree in the next batch. Only the last combine instance is
-                // removed, though, so a tree with several matching meshes leaves its earlier
-                // meshes in this batch as well.
+                // Re-processes this tree in the next batch, so all of its combine instances are
+                // removed from this one.
                 i--; //go back a step to fix initial tree combining
-                combineIWood.RemoveAt(combineIWood.Count - 1); //remove last added combine instance to make space for the combinedMesh
-                combineILeaf.RemoveAt(combineILeaf.Count - 1); //remove last added combine instance to make space for the combinedMesh
+                combineIWood.RemoveRange(firstOfTree, combineIWood.Count - firstOfTree); //remove this tree's combine instances to make space for the combinedMesh
+                combineILeaf.RemoveRange(firstOfTree, combineILeaf.Count - firstOfTree); //remove this tree's combine instances to make space for the combinedMesh
 
                 CreateCombinedMesh(combineIWood, combinedWoodObj, combinedWoodList); //create the combinedMesh from the combine instance list
                 CreateCombinedMesh(combineILeaf, combinedLeafObj, combinedLeafList); //create the combinedMesh from the combine instance list

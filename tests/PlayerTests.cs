@@ -375,6 +375,12 @@ public class PlayerTests : Fixture
         Assert.Equal(new Vector3(0, 1, 6), Assert.Single(atlas.CurrentAtlasCams).transform.position);
         Assert.Equal(1, w.bulletsLeft);
         Assert.Equal(0, w.ammo);
+        w.bulletsLeft = w.bulletsToReload = 3;
+        w.ammo = 5;
+        Press("Drop");
+        Frames(1);
+        Assert.Equal(3, w.bulletsLeft);
+        Assert.Equal(4, w.ammo);
     }
 
     [Fact]

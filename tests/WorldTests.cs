@@ -393,7 +393,7 @@ public class WorldTests : Fixture
     }
 
     [Fact] // J5
-    public void OffTheMacEditorTheAndroidBridgeAnswersFromTheScreen()
+    public void OnAndroidTheAndroidBridgeAnswersFromTheScreen()
     {
         Host.SetScreen(1280, 720, 240);
         IAdUtilityBridge bridge = AdUtilityBridge.Instance;
@@ -443,28 +443,39 @@ public class WorldTests : Fixture
     {
         GameObject[] rocks = { Piece("Rock", 0), Piece("Rock", 1), Piece("Rock", 2) };
         GameObject[] trees = { Piece("Pine_branch", 0), Piece("barkpinwhlw", 1), Piece("Pine_branch", 2) };
-        foreach (GameObject t in trees)
-            t.AddComponent<TreeData>();
-        MeshCombinerRuntime combiner = Make<MeshCombinerRuntime>("Combiner", c =>
+        Piece("Rock", 3).transform.SetParent(rocks[2].transform);
+        Piece("Pine_branch", 3).transform.SetParent(trees[2].transform);
+        MeshCombinerRuntime Combiner(params GameObject[] objects) => Make<MeshCombinerRuntime>("Combiner", c =>
         {
             c.toCombineMaterial = new Material { name = "Rock" };
-            c.objects.AddRange(rocks);
+            c.objects.AddRange(objects);
             c.vertexLimit = 6;
         });
-        TutorialCreateForest forest = Make<TutorialCreateForest>("Forest", f =>
+        TutorialCreateForest Forest(params GameObject[] allTrees) => Make<TutorialCreateForest>("Forest", f =>
         {
+            foreach (GameObject t in allTrees)
+                t.AddComponent<TreeData>();
             f.vertexLimit = 6;
-            f.allTrees.AddRange(trees);
+            f.allTrees.AddRange(allTrees);
             f.combinedMeshParent = f.transform;
             f.combinedWoodObj = Prefab("Wood", typeof(MeshFilter));
             f.combinedLeafObj = Prefab("Leaf", typeof(MeshFilter));
         });
+        MeshCombinerRuntime combiner = Combiner(rocks);
+        TutorialCreateForest forest = Forest(trees);
         Frames(1);
         var batches = new[] { combiner.transform.GetComponentsInChildren<MeshFilter>().ToList(), forest.combinedWoodList.Select(w => w.GetComponent<MeshFilter>()).ToList(), forest.combinedLeafList.Select(w => w.GetComponent<MeshFilter>()).ToList() };
         foreach (var list in batches)
-            Assert.Equal(new[] { 6, 3 }, list.Select(m => m.mesh.vertexCount));
+            Assert.Equal(new[] { 6, 6 }, list.Select(m => m.mesh.vertexCount));
         Assert.Equal(new[] { 0, 0, 1 }, rocks.Select(r => r.GetComponent<MeshCombinerRuntimeHelper>().listPos));
         Assert.Equal(new[] { 0, 0, 1 }, trees.Select(t => t.GetComponent<TreeData>().listPos));
+
+        // One object past the limit on its own is combined alone, not retried forever.
+        combiner = Combiner(Piece("Rock", 4, 9));
+        forest = Forest(Piece("Pine_branch", 4, 9));
+        Frames(1);
+        Assert.Equal(9, Assert.Single(combiner.transform.GetComponentsInChildren<MeshFilter>()).mesh.vertexCount);
+        Assert.Equal(9, Assert.Single(forest.combinedLeafList).GetComponent<MeshFilter>().mesh.vertexCount);
     }
 
     [Fact] // J21

@@ -66,9 +66,9 @@ namespace UnityEngine
             }
             set { sharedMaterial = value; }
         }
-        public Material[] materials
+        public Material[] sharedMaterials
         {
-            get { return m_Materials.Select(m => m == null || m.instance ? m : Copy(m)).ToArray(); }
+            get { return m_Materials.ToArray(); }
             set { m_Materials = value.ToArray(); }
         }
         static Material Copy(Material m) { return new Material(m) { name = m.name + " (Instance)", instance = true }; }

@@ -1,7 +1,7 @@
 namespace AudienceNetwork.Utility
 {
     /// <summary>
-    /// Fixed screen sizes, used only in the macOS editor.
+    /// Fixed screen sizes, used everywhere but on Android.
     /// </summary>
     internal class AdUtilityBridge : IAdUtilityBridge
     {
@@ -14,8 +14,8 @@ namespace AudienceNetwork.Utility
 
         private static IAdUtilityBridge createInstance()
         {
-            // Every other platform gets the Android bridge.
-            if (UnityEngine.Application.platform != UnityEngine.RuntimePlatform.OSXEditor)
+            // Only Android gets the Android bridge, whose calls go to Java.
+            if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android)
             {
                 return new AdUtilityBridgeAndroid();
             }
